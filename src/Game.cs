@@ -63,7 +63,7 @@ public class Game : MonoBehaviour {
         startScreen.SetActive(false);
         player.SetActive(true);
         gameStart = true;
-        flower.transform.position = new Vector3(0, 0, 0);
+        flower.transform.position = Vector3.zero;
         // The first pair spawns after 2 seconds, then one every 2 seconds. Score ticks every 1.5
         // seconds from 3.5 seconds. Methods are named by string, so renaming them silently stops
         // these calls.

@@ -61,7 +61,7 @@ public class GameManager : MonoBehaviour {
         startScreen.SetActive(false);
         player.SetActive(true);
         gameStart = true;
-        pipe.transform.position = new Vector3(0, 0, 0);
+        pipe.transform.position = Vector3.zero;
         // Pairs spawn every 2 seconds from 2 seconds, and score ticks every 1.5 seconds from 3.5
         // seconds. Both use string method names.
         InvokeRepeating("CreatePipes", 2f, 2f);
