@@ -20,11 +20,10 @@ public class CameraController : MonoBehaviour
     }
 
     private void FixedUpdate() {
-        Vector3 playerPosition = player.position;
         Vector3 cameraPosition = transform.position;
         // Moves a fixed fraction of the remaining gap each physics step, e.g. smoothRate 0.1 and a
         // 10 unit gap moves 1 unit.
-        cameraPosition.x = Mathf.Lerp(cameraPosition.x, playerPosition.x, smoothRate);
+        cameraPosition.x = Mathf.Lerp(cameraPosition.x, player.position.x, smoothRate);
 
         transform.position = cameraPosition;
     }

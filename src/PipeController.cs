@@ -23,8 +23,7 @@ public class PipeController : MonoBehaviour
         x -= scrollSpeed * Time.deltaTime;
 
         // Forces z to 0 every frame.
-        Vector3 pos = new Vector3(x, y, 0f);
-        transform.position = pos;
+        transform.position = new Vector3(x, y, 0f);
 
         // Each pipe destroys itself once it has moved past x = -11, so spawned pipes don't pile
         // up.
